@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
+using Beltero;
 
 namespace Halo2
 {
@@ -132,7 +133,7 @@ namespace Halo2
 			// A 27th child is a file name relative to the XML file's folder; the caller gets the
 			// combined path, or an empty string without one.
 			if(nodes.Count == 27)
-				path = filename.Substring(0, filename.LastIndexOf("\\"))+"\\"+nodes[26].InnerText;
+				path = Path.Combine(Path.GetDirectoryName(filename), nodes[26].InnerText);
 
 			return path;
 		}

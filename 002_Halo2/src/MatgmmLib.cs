@@ -3,6 +3,7 @@ using System.IO;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Beltero;
 
 namespace Halo2 {
 	/// <summary>
@@ -667,10 +668,10 @@ namespace Halo2 {
 			BinaryReader br=new BinaryReader(stream);
 			// The map list's reflexive sits at 0x3DAC past this tag's offset and gives the entry
 			// count and the start offset.
-			maps.ReadReflexive(ref br,secmagic,offset+0x3DAC,SeekOrigin.Begin);
+			maps.ReadReflexive(ref br,offset+0x3DAC,SeekOrigin.Begin);
 			// The entries are read back to back from here, and each MatgmmItem constructor moves
 			// the reader past its own entry.
-			br.BaseStream.Position=maps.Offset;
+			br.BaseStream.Position=maps.Offset-secmagic;
 			namesLB.Items.Clear();
 			ReadItems(ref br);
 			// Selecting the first entry fires SelectedIndexChanged, which fills the details. This
@@ -742,7 +743,7 @@ namespace Halo2 {
 			if(mapitem.Bitmap.Valid) {
 				MapIndexItem ii=mapitem.Bitmap.GetItem(map);
 				// The preview is read from the map's own stream at the index item's real offset.
-				bitm.Read(map.stream,(int)ii.RealOffset,map.SecondaryMagic,ii.Filename,null,null,null);
+				bitm.Read(map.stream,(int)(ii.MetaOffset-map.SecondaryMagic),map.SecondaryMagic,ii.Filename,null,null,null);
 				bitm.ShowPreview(0);
 				preview.Image=bitm.b;
 				preview.ContextMenu=bitmapCM;

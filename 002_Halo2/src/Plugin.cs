@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Beltero;
 
 namespace Halo2
 {
@@ -6,7 +7,7 @@ namespace Halo2
 	/// Adapter between the map editor and the matgmm library control; Load must run before Attach,
 	/// Apply or Revert, since those use the control it creates.
 	/// </summary>
-	public class Plugin
+	public class Plugin : IMeta
 	{
 		MatgmmLib lib;
 		Control parent = null;
@@ -20,7 +21,8 @@ namespace Halo2
 			this.parent = parent;
 
 			lib = new MatgmmLib();
-			lib.LoadPlugin(map, item.RealOffset, map.SecondaryMagic, item.Size, item.Tag, handler);
+			MetaDependency.map = map;
+			lib.LoadPlugin(map, item.MetaOffset - map.SecondaryMagic, map.SecondaryMagic, (int)item.Size, item.Tag, handler);
 
 			return new PluginOptions(true);
 		}

@@ -84,7 +84,7 @@ namespace Beltero
         /// On a read failure, such as end of stream, the partial text is dropped and an empty
         /// string is returned.
         /// </summary>
-        private string ReadString(ref BinaryReader br)
+        public static string ReadString(ref BinaryReader br)
         {
             string c = "";
             try

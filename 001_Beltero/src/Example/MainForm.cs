@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using Microsoft.Win32;
 using PluginControl;
+using BitmControl;
 using System.Xml;
 
 namespace Example
@@ -1581,16 +1582,16 @@ namespace Example
 				// the bitmap plugin can read from them while the main map is open.
 				if (halo2map.Header.MapType == "Shared")
 				{
-					this.mainmenumap  = new System.IO.FileStream(filename.Substring(0, filename.LastIndexOf("\\") + 1) + "mainmenu.map", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
 				}
 				if (halo2map.Header.MapType == "Multi Player" || halo2map.Header.MapType == "Single Player"||halo2map.Header.MapType == "Single Player Shared")
 				{
-					this.sharedmap = new System.IO.FileStream(filename.Substring(0, filename.LastIndexOf("\\") + 1) + "shared.map", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-					this.mainmenumap  = new System.IO.FileStream(filename.Substring(0, filename.LastIndexOf("\\") + 1) + "mainmenu.map", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					this.sharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
 				}
 				if (halo2map.Header.MapType == "Single Player")
 				{
-          this.spsharedmap = new System.IO.FileStream(filename.Substring(0, filename.LastIndexOf("\\") + 1) + "single_player_shared.map", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+          this.spsharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "single_player_shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
 				}
 			
 				addRecentFile(filename);
@@ -1914,7 +1915,7 @@ namespace Example
 								// file was extracted from are rewritten.
 								if (offset > beginMeta && offset < mapSize)
 								{
-									offset -= meta + item.MetaOffset;
+									offset = pointer - meta + item.MetaOffset;
 									bw.Write(offset);
 								}
 							}
@@ -2272,7 +2273,10 @@ namespace Example
 			{
 				this.openrecentMenuItem.Enabled=false;
 			}
-			foreach(string Y in Q.GetValueNames()) 
+			// Sorted by number, as not every registry gives the names in the order they were set.
+			string[] names = Q.GetValueNames();
+			Array.Sort(names);
+			foreach(string Y in names) 
 			{
 				openrecentMenuItem.MenuItems.Add(openrecentMenuItem.MenuItems.Count,
 					new System.Windows.Forms.MenuItem(Q.GetValue(Y).ToString(), new System.EventHandler(recentfile_Click),this.GetShortcut(Convert.ToInt32(Y))));
