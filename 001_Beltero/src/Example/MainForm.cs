@@ -106,6 +106,8 @@ namespace Example
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private System.Windows.Forms.MenuItem lookupMenuItem;
 		private H2Bitmap currentH2Bitmap;
+		// The Main Menu map list plug-in while its matg is shown, else null.
+		private Beltero.PluginList metaPlugins = null;
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.MenuItem filetypeMenuItem ;
 	 
@@ -2165,6 +2167,7 @@ namespace Example
 			// this must be set before the plugin code below can throw.
 			extractButton.Tag		= index.ToString(); 
 			tagsComboBox.Text		= tag;
+			metaPlugins				= null;
 			
 			try
 			{
@@ -2190,6 +2193,16 @@ namespace Example
 						this.sharedmap,
 						this.mainmenumap,
             this.spsharedmap);
+				}
+				else if (tag == "matg-mm")
+				{
+					ShowPlugin(PluginType.Nothing);
+					metaPlugins = new Beltero.PluginList(halo2map, item, mnuRecent, new Halo2.ActionEventHandler(PluginAction));
+					metaPlugins.Add(new Halo2.Plugin());
+					if (metaPlugins[0].Loaded)
+					{
+						metaPlugins[0].Plugin.Attach(true);
+					}
 				}
 				else
 				{
@@ -2249,6 +2262,22 @@ namespace Example
 			halo2map.Index.SetItem(itemindex, item);
 			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(halo2map.stream);
 			item.SaveIndexItem(ref bw);
+			// The Main Menu map list writes its edits to the map too.
+			if (metaPlugins != null && metaPlugins[0].Loaded)
+			{
+				metaPlugins[0].Plugin.Apply();
+			}
+		}
+
+		/// <summary>
+		/// Shows what a meta plug-in could not read.
+		/// </summary>
+		private void PluginAction(object sender, Halo2.ActionEventArgs e)
+		{
+			if (e.Action == Halo2.MetaAction.Invalid)
+			{
+				MessageBox.Show(e.Message, "Loading meta");
+			}
 		}
 
 		#endregion		
