@@ -2579,7 +2579,7 @@ namespace Example
 				//get the tag
 				string gfds = (string) reflexiveItem.Tag;
 				
-				string beforeident = gfds.Substring(1,gfds.IndexOf(" "));
+				string beforeident = gfds.Substring(0,gfds.IndexOf(" "));
 				long offset = long.Parse(beforeident, System.Globalization.NumberStyles.HexNumber);
 
 					System.IO.BinaryWriter bw = new System.IO.BinaryWriter(halo2map.stream);
