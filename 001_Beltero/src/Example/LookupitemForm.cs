@@ -251,12 +251,11 @@ namespace Example
 			string nodetag = (string)tree.Nodes[tagsComboBox.SelectedIndex].Nodes[itemsComboBox.SelectedIndex].Tag;
 			Beltero.Map map = parentForm.halo2map;
 			Beltero.MapIndexItem item = map.Index.Item(uint.Parse(nodetag.Substring(1)));
-			uint x = item.MetaOffset;
 			// As the main form shows them; the meta value byte-swapped, e.g. 0x80061000 as
 			// 0x00100680.
 			identTextBox.Text	= "0x" + item.Ident.ToString("X8") + " (Data)";
 			offsetTextBox.Text	= "0x" + item.Offset.ToString("X8") + " (Offset)";
-			valueTextBox.Text	= "0x" + ((x << 24) | ((x & 0xff00) << 8) | ((x & 0xff0000) >> 8) | (x >> 24)).ToString("X8") + " (Data)";
+			valueTextBox.Text	= "0x" + MainForm.ReverseEndian(item.MetaOffset).ToString("X8") + " (Data)";
 			metaTextBox.Text	= "0x" + (item.MetaOffset - map.SecondaryMagic).ToString("X8") + " (Offset)";
 			sizeTextBox.Text	= item.Size.ToString("##.#") + " b";
 		}

@@ -2504,7 +2504,7 @@ namespace Example
 		/// </summary>
 		/// <param name="x">The uint to reverse</param>
 		/// <returns>x in the opposite endian</returns>
-		private static uint ReverseEndian(uint x)
+		public static uint ReverseEndian(uint x)
 		{
 			// Swaps byte order, e.g. 0x12345678 becomes 0x78563412.
 			return (x << 24) | ((x & 0xff00) << 8) | ((x & 0xff0000) >> 8) | (x >> 24);
