@@ -19,7 +19,15 @@ public class MainMenuTests
 		TestMap map = new TestMap();
 		map.Type = 2;
 		map.Name = "Main Menu";
-		map.Add("bitm", "ui\\preview", new byte[16]);
+		// One 4x4 A8R8G8B8 bitmap: the reflexive at 0x44, its entry at 0x4C, its data after it.
+		byte[] bitm = new byte[0x4C + 116 + 64];
+		map.Add("bitm", "ui\\preview", bitm);
+		TestMap.Put(bitm, 0x44, 1);
+		TestMap.Put(bitm, 0x48, map.Address(0) + 0x4C);
+		TestMap.Put(bitm, 0x4C + 0x04, 0x00040004);
+		TestMap.Put(bitm, 0x4C + 0x0C, 11);
+		TestMap.Put(bitm, 0x4C + 0x1C, map.Offset(0) + 0x4C + 116);
+		TestMap.Put(bitm, 0x4C + 0x34, 64);
 		byte[] meta = new byte[List + 8 + 2 * Entry];
 		int matg = map.Add("matg", "globals\\globals", meta);
 		TestMap.Put(meta, List, 2);
@@ -85,6 +93,30 @@ public class MainMenuTests
 		Assert.Equal("101", Ui.Text(panel, "valueTB"));
 		Assert.Equal("101", Ui.Text(panel, "nextvalueTB"));
 		Ui.Close(main);
+	}
+
+	[Fact]
+	public void EntryLoadedFromXmlInjectsItsBitmap()
+	{
+		string path = Build(0);
+		MainForm main = Ui.Open(path);
+		Control panel = Panel(main);
+		string dir = TestMap.Dir();
+		Ui.Files.Enqueue(Path.Combine(dir, "pic.dds"));
+		Ui.Call(panel, "bitmapExtract_Click", null, null);
+		byte[] dds = File.ReadAllBytes(Path.Combine(dir, "pic.dds"));
+		dds[dds.Length - 1] = 0x7F;
+		File.WriteAllBytes(Path.Combine(dir, "pic.dds"), dds);
+		Ui.Files.Enqueue(Path.Combine(dir, "Lockout.xml"));
+		Ui.Call(panel, "saveMI_Click", null, null);
+		string xml = File.ReadAllText(Path.Combine(dir, "Lockout.xml"));
+		File.WriteAllText(Path.Combine(dir, "Lockout.xml"), xml.Replace("</map>", "<image>pic.dds</image></map>"), Encoding.Unicode);
+		Ui.Files.Enqueue(Path.Combine(dir, "Lockout.xml"));
+		Ui.Call(panel, "readMI_Click", null, null);
+		Assert.Equal("Map settings loaded from file.\nBitmap injected.", Ui.Messages[0]);
+		Ui.Close(main);
+		byte[] file = File.ReadAllBytes(path);
+		Assert.Equal(0x7F, file[TestMap.MetaStart + 0x4C + 116 + 63]);
 	}
 
 	[Fact]
