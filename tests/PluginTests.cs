@@ -7,8 +7,8 @@ using PluginControl;
 using Xunit;
 
 /// <summary>
-/// The tag values panel reads Plugins beside the running program, which under the test runner is
-/// the runner's folder, so the tests write their plug-in files there.
+/// The tag values panel reads Plugins beside Example.exe, where the tests write their plug-in
+/// files.
 /// </summary>
 public class PluginTests
 {
@@ -84,7 +84,6 @@ public class PluginTests
 	[Fact]
 	public void ColorPreviewShowsTheShippedLightValues()
 	{
-		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine("Plugins", "ligh.xml")), Plugin("ligh"), true);
 		H2Plugin.TAG_STRUCT light = (H2Plugin.TAG_STRUCT)H2Plugin.ReadPlugin(Plugin("ligh"))[0];
 		byte[] meta = new byte[64];
 		BitConverter.GetBytes(1f).CopyTo(meta, light.Value("Light Intensity Red").offset);

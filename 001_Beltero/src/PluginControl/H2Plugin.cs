@@ -52,13 +52,13 @@ namespace PluginControl
 		private int metaoffset;
 
 		/// <summary>
-		/// The Plugins folder beside the program.
+		/// The Plugins folder beside Example.exe.
 		/// </summary>
 		public static string Folder
 		{
 			get
 			{
-				return Path.Combine(Application.StartupPath, "Plugins");
+				return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
 			}
 		}
 
