@@ -146,6 +146,15 @@ public class MainFormTests
 	}
 
 	[Fact]
+	public void EncryptomaticSignatureWithoutItsLibraryPointsToSign()
+	{
+		MainForm main = Ui.Open(Write(Build()));
+		Ui.Click(main, "sigMenuItem");
+		Assert.StartsWith("FabLib.dll is not found", (string)Ui.Messages[0]);
+		Ui.Close(main);
+	}
+
+	[Fact]
 	public void Calculator()
 	{
 		MainForm main = Ui.Open(Write(Build()));
