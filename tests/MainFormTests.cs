@@ -11,7 +11,7 @@ public class MainFormTests
 	/// A multiplayer map: a bitm item, and two shad items whose meta holds a reflexive
 	/// (count 1, pointer 16 bytes into the meta) and a reference to the bitm.
 	/// </summary>
-	static TestMap Build()
+	internal static TestMap Build()
 	{
 		TestMap map = new TestMap();
 		map.Add("bitm", "ui\\logo", new byte[16]);

@@ -8,22 +8,6 @@ using Xunit;
 
 public class ShowHexTests
 {
-	/// <summary>
-	/// A bitm item, and a shad item whose meta holds a reflexive (count 1, pointer 16 bytes
-	/// into the meta) then a reference to the bitm.
-	/// </summary>
-	static TestMap Build()
-	{
-		TestMap map = new TestMap();
-		map.Add("bitm", "ui\\logo", new byte[16]);
-		byte[] meta = new byte[32];
-		map.Add("shad", "shaders\\plain", meta);
-		TestMap.Put(meta, 0, 1);
-		TestMap.Put(meta, 4, map.Address(1) + 16);
-		TestMap.PutTag(meta, 8, "bitm", TestMap.Ident(0));
-		return map;
-	}
-
 	static ShowHex ViewHex(MainForm main)
 	{
 		Ui.Click(main, "viewhexMenuItem");
@@ -46,10 +30,10 @@ public class ShowHexTests
 	[Fact]
 	public void ViewHexColoursReflexiveAndDependency()
 	{
-		MainForm main = Ui.Open(Build().Write(TestMap.Dir(), "test.map"));
-		Ui.Select(main, "shaders\\plain");
+		MainForm main = Ui.Open(MainFormTests.Build().Write(TestMap.Dir(), "test.map"));
+		Ui.Select(main, "shaders\\plain1");
 		ShowHex view = ViewHex(main);
-		Assert.Equal("View Hex: shaders\\plain", view.Text);
+		Assert.Equal("View Hex: shaders\\plain1", view.Text);
 		Colored(view.reflexiveCountClr, view, 0);
 		Colored(view.reflexiveOffsetClr, view, 1);
 		Colored(view.tagClr, view, 2);
@@ -61,8 +45,8 @@ public class ShowHexTests
 	[Fact]
 	public void SetColorsIsDrawnAndKept()
 	{
-		MainForm main = Ui.Open(Build().Write(TestMap.Dir(), "test.map"));
-		Ui.Select(main, "shaders\\plain");
+		MainForm main = Ui.Open(MainFormTests.Build().Write(TestMap.Dir(), "test.map"));
+		Ui.Select(main, "shaders\\plain1");
 		ShowHex view = ViewHex(main);
 		Ui.Click(view, "colorsButton");
 		SetColors setcolors = null;
@@ -85,7 +69,7 @@ public class ShowHexTests
 	[Fact]
 	public void ViewHexWithNoItemSelected()
 	{
-		MainForm main = Ui.Open(Build().Write(TestMap.Dir(), "test.map"));
+		MainForm main = Ui.Open(MainFormTests.Build().Write(TestMap.Dir(), "test.map"));
 		main.itemsTreeView.SelectedNode = null;
 		Assert.Null(ViewHex(main));
 		Assert.Equal("Please select an item to view it's meta", Ui.Messages[0]);
@@ -95,7 +79,7 @@ public class ShowHexTests
 	[Fact]
 	public void BytesPastTheFileEndAreErrors()
 	{
-		TestMap map = Build();
+		TestMap map = MainFormTests.Build();
 		string path = map.Write(TestMap.Dir(), "test.map");
 		byte[] file = File.ReadAllBytes(path);
 		// The shad record's size, past the file's end.
@@ -108,7 +92,7 @@ public class ShowHexTests
 		view.Show();
 		view.Go();
 		int words = (file.Length - (int)map.Offset(1)) / 4;
-		// The last word the file holds, "n\0\0\0" of the names.
+		// The last word the file holds, "2\0\0\0" of the names.
 		Colored(view.int16Clr, view, words - 1);
 		Colored(view.errorClr, view, words);
 		Colored(view.errorClr, view, words + 1);
