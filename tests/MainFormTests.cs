@@ -73,7 +73,7 @@ public class MainFormTests
 		Assert.Equal("0x" + TestMap.Ident(2).ToString("X8") + " (Data)", Ui.Text(main, "identTextBox"));
 		Assert.Equal("0x00001030 (Offset)", Ui.Text(main, "metaTextBox"));
 		ListView dependencies = (ListView)Ui.Field(main, "dependencyListView");
-		Assert.Equal(1, dependencies.Items.Count);
+		Assert.Single(dependencies.Items);
 		Assert.Equal("bitm", dependencies.Items[0].Text);
 		Assert.Equal("ui\\logo", dependencies.Items[0].SubItems[1].Text);
 		main.itemsTreeView.SelectedNode = main.itemsTreeView.Nodes[1];

@@ -58,7 +58,7 @@ public class MainMenuTests
 		Assert.Equal(2, names.Items.Count);
 		Assert.Equal("Lockout", names.Items[0].ToString());
 		Assert.Equal("Midship", names.Items[1].ToString());
-		Assert.Equal(0, Ui.Messages.Count);
+		Assert.Empty(Ui.Messages);
 		Ui.Close(main);
 	}
 
