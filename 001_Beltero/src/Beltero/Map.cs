@@ -179,6 +179,7 @@ namespace Beltero
 	{
 		private uint indexoffset;
 		private uint indexsize;
+		private uint metasize;
 		private uint maptype;
 		private string name;
 		private uint stringoffset;
@@ -206,6 +207,7 @@ namespace Beltero
 			fs.Seek(0x10, SeekOrigin.Begin);
 			indexoffset = br.ReadUInt32();
 			indexsize = br.ReadUInt32();
+			metasize = br.ReadUInt32();
 			fs.Seek(0x140, SeekOrigin.Begin);
 			maptype = br.ReadUInt32();
 			fs.Seek(0x198, SeekOrigin.Begin);
@@ -252,6 +254,11 @@ namespace Beltero
 		public uint IndexSize
 		{
 			get { return this.indexsize; }
+		}
+
+		public uint MetaSize
+		{
+			get { return this.metasize; }
 		}
 
 		public uint StringOffset

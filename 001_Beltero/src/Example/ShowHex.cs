@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
-using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
@@ -141,9 +140,7 @@ namespace Example
 			uint fileoffset = item.MetaOffset - halo2map.SecondaryMagic;
 			// GetMeta leaves zeros where the file ends before the meta does.
 			long held = halo2map.stream.Length - fileoffset;
-			BinaryReader br = new BinaryReader(halo2map.stream);
-			halo2map.stream.Seek(0x18, SeekOrigin.Begin);
-			uint metasize = br.ReadUInt32();
+			uint metasize = halo2map.Header.MetaSize;
 			uint metastart = halo2map.Index.Item(0).MetaOffset;
 
 			// One entry per byte: 0 is the plain colour, 1 to 15 the colour table below.
