@@ -11,18 +11,19 @@ using Xunit;
 public class FormsTests
 {
 	/// <summary>
-	/// crate refers to b, b to a, a to crate: a chain with a cycle. box refers to nothing.
+	/// crate refers to b, b to a, a to crate and to both hello dialogues: a chain with a cycle.
+	/// box and the dialogues refer to nothing.
 	/// </summary>
 	static string Write(TestMap map)
 	{
-		string[] tags = { "hlmt", "shad", "shad", "hlmt" };
-		string[] names = { "objects\\crate", "shaders\\a", "shaders\\b", "objects\\box" };
-		int[] refs = { 2, 0, 1, -1 };
-		for (int i = 0; i < 4; i++)
+		string[] tags = { "hlmt", "shad", "shad", "hlmt", "udlg", "udlg" };
+		string[] names = { "objects\\crate", "shaders\\a", "shaders\\b", "objects\\box", "sound\\hello", "sound\\vo\\hello" };
+		int[][] refs = { new int[] { 2 }, new int[] { 0, 4, 5 }, new int[] { 1 }, new int[0], new int[0], new int[0] };
+		for (int i = 0; i < tags.Length; i++)
 		{
-			byte[] meta = new byte[16];
-			if (refs[i] != -1)
-				TestMap.PutTag(meta, 0, tags[refs[i]], TestMap.Ident(refs[i]));
+			byte[] meta = new byte[24];
+			for (int j = 0; j < refs[i].Length; j++)
+				TestMap.PutTag(meta, j * 8, tags[refs[i][j]], TestMap.Ident(refs[i][j]));
 			map.Add(tags[i], names[i], meta);
 		}
 		return map.Write(TestMap.Dir(), "test.map");
@@ -145,9 +146,9 @@ public class FormsTests
 		Form recursive = Opened(typeof(RecursiveForm));
 		Ui.Folder = TestMap.Dir();
 		Ui.Click(recursive, "extractButton");
-		string[] files = { "b.shad.meta", "a.shad.meta", "crate.hlmt.meta" };
+		string[] files = { "shaders\\b.shad.meta", "shaders\\a.shad.meta", "objects\\crate.hlmt.meta", "sound\\hello.udlg.meta", "sound\\vo\\hello.udlg.meta" };
 		Assert.Equal(files, new ArrayList(((ListBox)Ui.Field(recursive, "filesListBox")).Items).ToArray(typeof(string)));
-		Assert.Equal(3, Directory.GetFiles(Ui.Folder, "*.meta").Length);
+		Assert.Equal(5, Directory.GetFiles(Ui.Folder, "*.meta", SearchOption.AllDirectories).Length);
 		recursive.Close();
 		Ui.Close(main);
 	}

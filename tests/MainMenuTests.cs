@@ -18,7 +18,7 @@ public class MainMenuTests
 	{
 		TestMap map = new TestMap();
 		map.Type = 2;
-		map.Name = "Main Menu";
+		map.Name = "mainmenu";
 		// One 4x4 A8R8G8B8 bitmap: the reflexive at 0x44, its entry at 0x4C, its data after it.
 		byte[] bitm = new byte[0x4C + 116 + 64];
 		map.Add("bitm", "ui\\preview", bitm);

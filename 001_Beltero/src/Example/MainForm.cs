@@ -2172,7 +2172,7 @@ namespace Example
 			try
 			{
 				// The Main Menu map's matg loads a separate "matg-mm" plugin.
-				if (tag == "matg" && halo2map.Header.Name == "Main Menu")
+				if (tag == "matg" && halo2map.Header.MapType == "Main Menu")
 				{
 					tag = "matg-mm";
 				}

@@ -122,15 +122,18 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Saves the item's meta under the name Extract Meta gives it, then extracts each item its
+		/// Saves the item's meta under its full name's folders inside the chosen folder, so that
+		/// items of the same last name segment and class stay apart, then extracts each item its
 		/// meta references whose ident is not in done.
 		/// </summary>
 		private void Extract(Beltero.MapIndexItem current, Hashtable done)
 		{
 			Beltero.Map map = parentForm.halo2map;
 			done.Add(current.Ident, null);
-			string file = current.Filename.Substring(current.Filename.LastIndexOf("\\") + 1) + "." + MainForm.Reverse(current.Tag) + ".meta";
-			if (current.SaveMeta(map.stream, System.IO.Path.Combine(folderBrowserDialog.SelectedPath, file), map.SecondaryMagic, map.Index.Item(0).MetaOffset))
+			string file = current.Filename + "." + MainForm.Reverse(current.Tag) + ".meta";
+			string path = System.IO.Path.Combine(folderBrowserDialog.SelectedPath, file.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+			if (current.SaveMeta(map.stream, path, map.SecondaryMagic, map.Index.Item(0).MetaOffset))
 			{
 				filesListBox.Items.Add(file);
 			}
