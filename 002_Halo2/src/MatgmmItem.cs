@@ -265,8 +265,8 @@ namespace Halo2
 			UnicodeEncoding uni = new UnicodeEncoding();
 			byte[] bytes = new byte[count];
 			byte[] newbytes = uni.GetBytes(text);
-			// A text longer than count bytes makes CopyTo throw.
-			newbytes.CopyTo(bytes, 0);
+			// A text longer than count bytes is cut to the field's width.
+			Array.Copy(newbytes, bytes, Math.Min(newbytes.Length, count));
 			bw.Write(bytes);
 		}
 

@@ -884,7 +884,12 @@ namespace Halo2 {
 						item.NextValue=value;
 					}
 					ShowMap(item);
-					if (btimage!="") {
+					OnAction(this,new ActionEventArgs(MetaAction.Edited));
+					// Without a bitmap of its own the entry has none to inject into; the one
+					// still held is the last entry's.
+					if (btimage!="" && !item.Bitmap.Valid) {
+						message+="\nBitmap not found.";
+					} else if (btimage!="") {
 						try {
 							FileStream fs=new FileStream(btimage,FileMode.Open,FileAccess.Read);
 							BinaryReader br=new BinaryReader(fs);

@@ -42,9 +42,10 @@ namespace Beltero
 		}
 
 		/// <summary>
-		/// The tag must stay four chars for the record to stay 16 bytes.
+		/// The tag must stay four chars for the record to stay 16 bytes. Returns false when the
+		/// record could not be written.
 		/// </summary>
-		public void SaveIndexItem(ref BinaryWriter bw)
+		public bool SaveIndexItem(ref BinaryWriter bw)
 		{
 			try
 			{
@@ -56,7 +57,9 @@ namespace Beltero
 			}
 			catch
 			{
+				return false;
 			}
+			return true;
 		}
 
 		public bool SaveMeta(FileStream stream,	 string metafile, uint secmagic, uint beginmeta)
@@ -110,12 +113,15 @@ namespace Beltero
 
 		/// <summary>
 		/// meta is read from its current position. A shorter file is zero-padded up to Size. A
-		/// longer one is written past the slot, and the negative padding length then throws, so
-		/// false is returned.
+		/// longer one is refused before anything is written, and false is returned.
 		/// </summary>
 		public bool InjectMeta(FileStream map, FileStream meta, uint secmagic)
 		{
 			bool fault = false;
+			if(meta.Length > Size)
+			{
+				return fault;
+			}
 			try
 			{
 				map.Seek(this.metaoffset - secmagic, SeekOrigin.Begin);

@@ -150,9 +150,19 @@ namespace Example
         public void lookupButton_Click(object sender, EventArgs e)
         {
             // The text is parsed as hexadecimal, e.g. "1A2B" gives 6699. Empty or non-hex text, or
-            // a value over FFFFFFFF, throws, and nothing here catches it. The progress bar is
-            // passed so the parent can update it.
-            this.resultTextBox.Text = this.parentForm.LookupOffset(Convert.ToUInt32(inputTextBox.Text, 16), this.searchingProgressBar);
+            // a value over FFFFFFFF, is reported in the result box. The progress bar is passed so
+            // the parent can update it.
+            uint offset;
+            try
+            {
+                offset = Convert.ToUInt32(inputTextBox.Text, 16);
+            }
+            catch
+            {
+                this.resultTextBox.Text = "Not a hexadecimal offset: " + inputTextBox.Text;
+                return;
+            }
+            this.resultTextBox.Text = this.parentForm.LookupOffset(offset, this.searchingProgressBar);
         }
 	}
 }

@@ -1553,6 +1553,7 @@ namespace Example
 				if (MessageBox.Show("File opened, do you want to close it?", "File Opened", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
 				{
 					this.CloseMaps();
+					this.ShowOnScreen();
 					return false;
 				}
 				return true;
@@ -1582,18 +1583,28 @@ namespace Example
 			{
 				// Companion maps are opened from the same folder with shared read/write access, so
 				// the bitmap plugin can read from them while the main map is open.
-				if (halo2map.Header.MapType == "Shared")
+				try
 				{
-					this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					if (halo2map.Header.MapType == "Shared")
+					{
+						this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					}
+					if (halo2map.Header.MapType == "Multi Player" || halo2map.Header.MapType == "Single Player"||halo2map.Header.MapType == "Single Player Shared")
+					{
+						this.sharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+						this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					}
+					if (halo2map.Header.MapType == "Single Player")
+					{
+						this.spsharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "single_player_shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					}
 				}
-				if (halo2map.Header.MapType == "Multi Player" || halo2map.Header.MapType == "Single Player"||halo2map.Header.MapType == "Single Player Shared")
+				catch (Exception e)
 				{
-					this.sharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-					this.mainmenumap  = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "mainmenu.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-				}
-				if (halo2map.Header.MapType == "Single Player")
-				{
-          this.spsharedmap = new System.IO.FileStream(Path.Combine(Path.GetDirectoryName(filename), "single_player_shared.map"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+					// A missing companion closes the map and whatever companions were opened.
+					this.CloseMaps();
+					MessageBox.Show(e.Message, "Could not open the map");
+					return;
 				}
 			
 				addRecentFile(filename);
@@ -1846,6 +1857,7 @@ namespace Example
 				if (metaOpenFileDialog.ShowDialog() == DialogResult.OK)
 				{
 					bool reflexivesFixed = false;
+					XmlTextReader xmlReader = null;
 					System.IO.FileStream metaStream = new System.IO.FileStream(metaOpenFileDialog.FileName, FileMode.Open, FileAccess.Read);
 					// Meta can only be injected over an item at least as large, so the data never
 					// runs past the item's own space.
@@ -1857,12 +1869,14 @@ namespace Example
 					}
 					if (!item.InjectMeta(halo2map.stream, metaStream, halo2map.SecondaryMagic))
 					{
+						metaStream.Close();
 						MessageBox.Show("Failed injecting meta! Inject to something bigger");
+						return;
 					}
 					try
 					{
 						//read the map information the meta was extracted with
-						XmlTextReader xmlReader = new XmlTextReader(metaOpenFileDialog.FileName + ".xml");
+						xmlReader = new XmlTextReader(metaOpenFileDialog.FileName + ".xml");
 						xmlReader.XmlResolver = null;
 						uint magic = 0;
 						uint meta = 0;
@@ -1928,6 +1942,10 @@ namespace Example
 					{}
 					catch
 					{}
+					if (xmlReader != null)
+					{
+						xmlReader.Close();
+					}
 					metaStream.Close();
 					if (reflexivesFixed)
 					{
@@ -2261,7 +2279,10 @@ namespace Example
 			// file.
 			halo2map.Index.SetItem(itemindex, item);
 			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(halo2map.stream);
-			item.SaveIndexItem(ref bw);
+			if (!item.SaveIndexItem(ref bw))
+			{
+				MessageBox.Show("Failed saving the index entry");
+			}
 			// The Main Menu map list writes its edits to the map too.
 			if (metaPlugins != null && metaPlugins[0].Loaded)
 			{
@@ -2298,10 +2319,7 @@ namespace Example
 				Registry.CurrentUser.CreateSubKey(@"Software\Beltero\Recent");
 				Q=Registry.CurrentUser.OpenSubKey(@"Software\Beltero\Recent");
 			}
-			if (Q.ValueCount == 0)
-			{
-				this.openrecentMenuItem.Enabled=false;
-			}
+			this.openrecentMenuItem.Enabled = Q.ValueCount != 0;
 			// Sorted by number, as not every registry gives the names in the order they were set.
 			string[] names = Q.GetValueNames();
 			Array.Sort(names);

@@ -425,6 +425,7 @@ namespace Example
 				parentForm.tagClr=Color.FromArgb((int)rk.GetValue("tag"));
 				parentForm.errorClr=Color.FromArgb((int)rk.GetValue("error"));
 			}
+			rk.Close();
 		}
 		
 		public void WriteColors()
@@ -470,6 +471,7 @@ namespace Example
 			rk.SetValue("guessedTag",s9.ToArgb());
 			rk.SetValue("tag",s10.ToArgb());
 			rk.SetValue("error",s11.ToArgb());
+			rk.Close();
 		}
 	}
 }

@@ -243,10 +243,11 @@ namespace Example
 				this.previewLabel.ForeColor = Color.FromArgb(255 - red, 255 - green, 255 - blue);
 				if(this.floatRadioButton.Checked)
 				{
-					// Fractions of 255, e.g. 128 gives about 0.502.
-					this.redTextBox.Text   = ((float)red/(float)255).ToString();
-					this.greenTextBox.Text = ((float)green/(float)255).ToString();
-					this.blueTextBox.Text =  ((float)blue/(float)255).ToString();
+					// Fractions of 255, e.g. 128 gives about 0.502, printed in full so that Preview
+					// parses back the same component.
+					this.redTextBox.Text   = ((float)red/(float)255).ToString("R");
+					this.greenTextBox.Text = ((float)green/(float)255).ToString("R");
+					this.blueTextBox.Text =  ((float)blue/(float)255).ToString("R");
 				}
 				else if(this.hexRadioButton.Checked)
 				{
@@ -305,15 +306,18 @@ namespace Example
 			{
 				error = true;
 			}
-			try
+			if(!error)
 			{
-				// Color.FromArgb throws for components outside 0 to 255, e.g. float 1.2 gives 306.
-				this.previewLabel.BackColor = Color.FromArgb(alpha, red, green, blue);
-				this.previewLabel.ForeColor = Color.FromArgb(alpha, 255-red, 255-green, 255-blue);
-			}
-			catch
-			{
-				error = true;
+				try
+				{
+					// Color.FromArgb throws for components outside 0 to 255, e.g. float 1.2 gives 306.
+					this.previewLabel.BackColor = Color.FromArgb(alpha, red, green, blue);
+					this.previewLabel.ForeColor = Color.FromArgb(alpha, 255-red, 255-green, 255-blue);
+				}
+				catch
+				{
+					error = true;
+				}
 			}
 			if(error)
 			{
@@ -447,10 +451,11 @@ namespace Example
 		/// </summary>
 		public void Preview(float red, float green, float blue)
 		{
+			// Float is checked first, so the three texts are not converted from another format.
+			this.floatRadioButton.Checked = true;
 			this.redTextBox.Text	= red.ToString();
 			this.greenTextBox.Text	= green.ToString();
 			this.blueTextBox.Text	= blue.ToString();
-			this.floatRadioButton.Checked = true;
 			Preview();
 		}
 	}

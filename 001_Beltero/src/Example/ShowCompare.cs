@@ -189,7 +189,7 @@ namespace Example
 		private void nameMenuItem_Click(object sender, System.EventArgs e)
 		{
 			// Keeps the two check marks opposite each other.
-			this.nameMenuItem.Checked		= !this.nameMenuItem.Checked;
+			this.nameMenuItem.Checked		= true;
 			this.locationMenuItem.Checked	= !this.nameMenuItem.Checked;
 			this.sortTree(this.CompareTreeView, true);
 		}
@@ -235,7 +235,7 @@ namespace Example
 
 		private void locationMenuItem_Click(object sender, System.EventArgs e)
 		{
-			this.nameMenuItem.Checked		= !this.nameMenuItem.Checked;
+			this.nameMenuItem.Checked		= false;
 			this.locationMenuItem.Checked	= !this.nameMenuItem.Checked;
 			this.sortTree(this.CompareTreeView, false);
 		}
