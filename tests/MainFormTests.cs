@@ -61,6 +61,15 @@ public class MainFormTests
 		Assert.False(main.halo2map.Opened);
 		Assert.Equal("No Map Loaded", main.itemsTreeView.Nodes[0].Text);
 		Ui.Close(main);
+		// A companion missing from the folder closes the map and the companions opened before it.
+		path = Write(Build());
+		File.Delete(Path.Combine(Path.GetDirectoryName(path), "mainmenu.map"));
+		main = Ui.Open(path);
+		Assert.Contains("mainmenu.map", (string)Ui.Messages[0]);
+		Assert.False(main.halo2map.Opened);
+		Assert.Null(main.sharedmap);
+		Assert.Equal("No Map Loaded", main.itemsTreeView.Nodes[0].Text);
+		Ui.Close(main);
 	}
 
 	[Fact]
@@ -103,6 +112,32 @@ public class MainFormTests
 	}
 
 	[Fact]
+	public void InjectThatFailsWritesNothing()
+	{
+		TestMap map = Build();
+		string path = Write(map);
+		string meta = Path.Combine(Path.GetDirectoryName(path), "plain.shad.meta");
+		MainForm main = Ui.Open(path);
+		// Meta longer than the entry is refused before it runs into the next one.
+		File.WriteAllBytes(meta, new byte[48]);
+		FileStream metaStream = new FileStream(meta, FileMode.Open, FileAccess.Read);
+		Assert.False(main.halo2map.Index.Item(1).InjectMeta(main.halo2map.stream, metaStream, main.halo2map.SecondaryMagic));
+		metaStream.Close();
+		// A map that cannot be written is reported once, not as injected too.
+		File.WriteAllBytes(meta, new byte[32]);
+		FileStream writable = main.halo2map.stream;
+		main.halo2map.stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+		Ui.Select(main, "shaders\\plain1");
+		Ui.Files.Enqueue(meta);
+		Ui.Click(main, "injectButton");
+		Assert.Equal(new object[] { "Failed injecting meta! Inject to something bigger" }, Ui.Messages.ToArray());
+		main.halo2map.stream.Close();
+		main.halo2map.stream = writable;
+		Ui.Close(main);
+		Assert.Equal(File.ReadAllBytes(Write(map)), File.ReadAllBytes(path));
+	}
+
+	[Fact]
 	public void SaveWritesTheIndexEntry()
 	{
 		TestMap map = Build();
@@ -142,6 +177,13 @@ public class MainFormTests
 		Assert.False(main.halo2map.Opened);
 		Assert.Equal("No Map Loaded", main.itemsTreeView.Nodes[0].Text);
 		Assert.Null(main.sharedmap);
+		Ui.Close(main);
+		// File > Open closes the map once agreed, also when its dialog is then cancelled.
+		main = Ui.Open(Write(Build()));
+		Ui.Click(main, "openMenuItem");
+		Assert.Equal("File opened, do you want to close it?", Ui.Messages[0]);
+		Assert.False(main.halo2map.Opened);
+		Assert.Equal("No Map Loaded", main.itemsTreeView.Nodes[0].Text);
 		Ui.Close(main);
 	}
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Example;
@@ -9,6 +11,12 @@ public class MainMenuTests
 {
 	const int List = 0x3DAC;
 	const int Entry = 0xC64;
+	static ArrayList actions = new ArrayList();
+
+	static void Record(object sender, Halo2.ActionEventArgs e)
+	{
+		actions.Add(e.Action);
+	}
 
 	/// <summary>
 	/// A Main Menu map whose matg holds the map list reflexive at 0x3DAC with two entries; the
@@ -87,8 +95,12 @@ public class MainMenuTests
 		Ui.Files.Enqueue(xml);
 		Ui.Call(panel, "saveMI_Click", null, null);
 		names.SelectedIndex = 1;
+		FieldInfo onAction = panel.GetType().GetField("OnAction", BindingFlags.NonPublic | BindingFlags.Instance);
+		onAction.SetValue(panel, Delegate.Combine((Delegate)onAction.GetValue(panel), new Halo2.ActionEventHandler(Record)));
+		actions.Clear();
 		Ui.Files.Enqueue(xml);
 		Ui.Call(panel, "readMI_Click", null, null);
+		Assert.True(actions.Contains(Halo2.MetaAction.Edited));
 		Assert.Equal("Lockout", names.Items[1].ToString());
 		Assert.Equal("101", Ui.Text(panel, "valueTB"));
 		Assert.Equal("101", Ui.Text(panel, "nextvalueTB"));
@@ -114,6 +126,17 @@ public class MainMenuTests
 		Ui.Files.Enqueue(Path.Combine(dir, "Lockout.xml"));
 		Ui.Call(panel, "readMI_Click", null, null);
 		Assert.Equal("Map settings loaded from file.\nBitmap injected.", Ui.Messages[0]);
+		// An entry without a bitmap injects into none, not into the one shown before it.
+		((ListBox)Ui.Field(panel, "namesLB")).SelectedIndex = 1;
+		Ui.Files.Enqueue(Path.Combine(dir, "Midship.xml"));
+		Ui.Call(panel, "saveMI_Click", null, null);
+		xml = File.ReadAllText(Path.Combine(dir, "Midship.xml"));
+		File.WriteAllText(Path.Combine(dir, "Midship.xml"), xml.Replace("</map>", "<image>pic.dds</image></map>"), Encoding.Unicode);
+		dds[dds.Length - 1] = 0x11;
+		File.WriteAllBytes(Path.Combine(dir, "pic.dds"), dds);
+		Ui.Files.Enqueue(Path.Combine(dir, "Midship.xml"));
+		Ui.Call(panel, "readMI_Click", null, null);
+		Assert.Equal("Map settings loaded from file.\nBitmap not found.", Ui.Messages[1]);
 		Ui.Close(main);
 		byte[] file = File.ReadAllBytes(path);
 		Assert.Equal(0x7F, file[TestMap.MetaStart + 0x4C + 116 + 63]);

@@ -93,6 +93,10 @@ public class PluginTests
 		Ui.Click(main, "colorpreviewMenuItem");
 		Form preview = Find(typeof(ShowColor));
 		Assert.Equal(Color.FromArgb(255, 127, 0).ToArgb(), ((Label)Ui.Field(preview, "previewLabel")).BackColor.ToArgb());
+		// Floats handed in while hex is checked are still read as floats.
+		((RadioButton)Ui.Field(preview, "hexRadioButton")).Checked = true;
+		((ShowColor)preview).Preview(0f, 0.5f, 1f);
+		Assert.Equal(Color.FromArgb(0, 127, 255).ToArgb(), ((Label)Ui.Field(preview, "previewLabel")).BackColor.ToArgb());
 		preview.Close();
 		Ui.Close(main);
 	}
