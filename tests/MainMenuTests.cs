@@ -55,7 +55,7 @@ public class MainMenuTests
 	static Control Panel(MainForm main)
 	{
 		Ui.Select(main, "globals\\globals");
-		return ((Control)Ui.Field(main, "mnuRecent")).Controls[0];
+		return ((Control)Ui.Field(main, "metaGroupBox")).Controls[0];
 	}
 
 	[Fact]

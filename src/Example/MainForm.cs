@@ -57,13 +57,13 @@ namespace Example
 		private System.Windows.Forms.TextBox sizeTextBox;
 		private System.Windows.Forms.Panel sidePanel;
 		private System.Windows.Forms.Panel leftPanel;
-		private System.Windows.Forms.GroupBox mnuRecent;
+		private System.Windows.Forms.GroupBox metaGroupBox;
 		private System.Windows.Forms.MenuItem plugineditorMenuItem;
 		private System.Windows.Forms.MenuItem colorpreviewMenuItem;
 		private System.Windows.Forms.Button injectButton;
 		private System.Windows.Forms.OpenFileDialog metaOpenFileDialog;
 		private System.Windows.Forms.Button swapButton;
-		private System.Windows.Forms.Panel dependecyPanel;
+		private System.Windows.Forms.Panel dependencyPanel;
 		private System.Windows.Forms.ColumnHeader tagColumnHeader;
 		private System.Windows.Forms.ColumnHeader filenameColumnHeader;
 		private System.Windows.Forms.ListView dependencyListView;
@@ -108,7 +108,7 @@ namespace Example
 		private H2Bitmap currentH2Bitmap;
 		// The Main Menu map list plug-in while its matg is shown, else null.
 		private Beltero.PluginList metaPlugins = null;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem sep6MenuItem;
 		private System.Windows.Forms.MenuItem filetypeMenuItem ;
 	 
 		/// <summary>
@@ -119,13 +119,13 @@ namespace Example
 		public System.IO.FileStream sharedmap = null;
 		public System.IO.FileStream mainmenumap = null;
         public System.IO.FileStream spsharedmap = null;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem sep4MenuItem;
 		private System.Windows.Forms.MenuItem findMI;
 		private System.Windows.Forms.ContextMenu dependencyContextMenu;
 		private System.Windows.Forms.MenuItem changeMenuItem;
 		private System.Windows.Forms.MenuItem gotoMenuItem;
 		private System.Windows.Forms.MenuItem lookupitemMenuItem;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem sep5MenuItem;
 		private System.Windows.Forms.MenuItem recursiveMenuItem;
 		private System.Windows.Forms.Button saveButton;
 		private System.Windows.Forms.ComboBox tagsComboBox;
@@ -176,7 +176,7 @@ namespace Example
 			this.hexcompareMenuItem = new System.Windows.Forms.MenuItem();
 			this.sep2MenuItem = new System.Windows.Forms.MenuItem();
 			this.findMI = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.sep4MenuItem = new System.Windows.Forms.MenuItem();
 			this.lookupMenuItem = new System.Windows.Forms.MenuItem();
 			this.colorpreviewMenuItem = new System.Windows.Forms.MenuItem();
 			this.extraMenuItem = new System.Windows.Forms.MenuItem();
@@ -184,7 +184,7 @@ namespace Example
 			this.sigMenuItem = new System.Windows.Forms.MenuItem();
 			this.sep3MenuItem = new System.Windows.Forms.MenuItem();
 			this.plugineditorMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.sep6MenuItem = new System.Windows.Forms.MenuItem();
 			this.filetypeMenuItem = new System.Windows.Forms.MenuItem();
 			this.aboutMenuItem = new System.Windows.Forms.MenuItem();
 			this.itemsTreeView = new System.Windows.Forms.TreeView();
@@ -193,7 +193,7 @@ namespace Example
 			this.secondarymagicLinkLabel = new System.Windows.Forms.LinkLabel();
 			this.primarymagicLinkLabel = new System.Windows.Forms.LinkLabel();
 			this.itemGroupBox = new System.Windows.Forms.GroupBox();
-			this.dependecyPanel = new System.Windows.Forms.Panel();
+			this.dependencyPanel = new System.Windows.Forms.Panel();
 			this.dependencyListView = new System.Windows.Forms.ListView();
 			this.tagColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.filenameColumnHeader = new System.Windows.Forms.ColumnHeader();
@@ -223,7 +223,7 @@ namespace Example
 			this.filenameLabel = new System.Windows.Forms.Label();
 			this.metaSaveFileDialog = new System.Windows.Forms.SaveFileDialog();
 			this.sidePanel = new System.Windows.Forms.Panel();
-			this.mnuRecent = new System.Windows.Forms.GroupBox();
+			this.metaGroupBox = new System.Windows.Forms.GroupBox();
 			this.leftPanel = new System.Windows.Forms.Panel();
 			this.calculatorGroupBox = new System.Windows.Forms.GroupBox();
 			this.format3ComboBox = new System.Windows.Forms.ComboBox();
@@ -239,14 +239,14 @@ namespace Example
 			this.metaOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.lookupitemMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.sep5MenuItem = new System.Windows.Forms.MenuItem();
 			this.recursiveMenuItem = new System.Windows.Forms.MenuItem();
 			this.saveButton = new System.Windows.Forms.Button();
 			this.tagsComboBox = new System.Windows.Forms.ComboBox();
 			this.tagLabel = new System.Windows.Forms.Label();
 			this.mapGroupBox.SuspendLayout();
 			this.itemGroupBox.SuspendLayout();
-			this.dependecyPanel.SuspendLayout();
+			this.dependencyPanel.SuspendLayout();
 			this.sizePanel.SuspendLayout();
 			this.identPanel.SuspendLayout();
 			this.metaPanel.SuspendLayout();
@@ -323,10 +323,10 @@ namespace Example
 																							  this.sep2MenuItem,
 																							  this.findMI,
 																							  this.lookupitemMenuItem,
-																							  this.menuItem2,
+																							  this.sep4MenuItem,
 																							  this.lookupMenuItem,
 																							  this.colorpreviewMenuItem,
-																							  this.menuItem3,
+																							  this.sep5MenuItem,
 																							  this.recursiveMenuItem});
 			this.datatoolsMenuItem.Text = "&Data Tools";
 			// 
@@ -355,10 +355,10 @@ namespace Example
 			this.findMI.Text = "&Find Item";
 			this.findMI.Click += new System.EventHandler(this.findMI_Click);
 			// 
-			// menuItem2
+			// sep4MenuItem
 			// 
-			this.menuItem2.Index = 5;
-			this.menuItem2.Text = "-";
+			this.sep4MenuItem.Index = 5;
+			this.sep4MenuItem.Text = "-";
 			// 
 			// lookupMenuItem
 			// 
@@ -381,7 +381,7 @@ namespace Example
 																						  this.sigMenuItem,
 																						  this.sep3MenuItem,
 																						  this.plugineditorMenuItem,
-																						  this.menuItem1,
+																						  this.sep6MenuItem,
 																						  this.filetypeMenuItem});
 			this.extraMenuItem.Text = "&Extra";
 			// 
@@ -389,13 +389,13 @@ namespace Example
 			// 
 			this.counttagsMenuItem.Index = 0;
 			this.counttagsMenuItem.Text = "Count Tags";
-			this.counttagsMenuItem.Click += new System.EventHandler(this.menuItem3_Click);
+			this.counttagsMenuItem.Click += new System.EventHandler(this.counttagsMenuItem_Click);
 			// 
 			// sigMenuItem
 			// 
 			this.sigMenuItem.Index = 1;
 			this.sigMenuItem.Text = "Encryptomatic Signature";
-			this.sigMenuItem.Click += new System.EventHandler(this.menuItem4_Click);
+			this.sigMenuItem.Click += new System.EventHandler(this.sigMenuItem_Click);
 			// 
 			// sep3MenuItem
 			// 
@@ -408,10 +408,10 @@ namespace Example
 			this.plugineditorMenuItem.Text = "Plugin Editor";
 			this.plugineditorMenuItem.Click += new System.EventHandler(this.PluginEditorClick);
 			// 
-			// menuItem1
+			// sep6MenuItem
 			// 
-			this.menuItem1.Index = 4;
-			this.menuItem1.Text = "-";
+			this.sep6MenuItem.Index = 4;
+			this.sep6MenuItem.Text = "-";
 			// 
 			// filetypeMenuItem
 			// 
@@ -492,7 +492,7 @@ namespace Example
 			// itemGroupBox
 			// 
 			this.itemGroupBox.Controls.AddRange(new System.Windows.Forms.Control[] {
-																					   this.dependecyPanel,
+																					   this.dependencyPanel,
 																					   this.sizePanel,
 																					   this.identPanel,
 																					   this.metaPanel,
@@ -508,15 +508,15 @@ namespace Example
 			this.itemGroupBox.TabStop = false;
 			this.itemGroupBox.Text = "Item Information:";
 			// 
-			// dependecyPanel
+			// dependencyPanel
 			// 
-			this.dependecyPanel.Controls.AddRange(new System.Windows.Forms.Control[] {
+			this.dependencyPanel.Controls.AddRange(new System.Windows.Forms.Control[] {
 																						 this.dependencyListView});
-			this.dependecyPanel.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.dependecyPanel.Location = new System.Drawing.Point(3, 160);
-			this.dependecyPanel.Name = "dependecyPanel";
-			this.dependecyPanel.Size = new System.Drawing.Size(370, 109);
-			this.dependecyPanel.TabIndex = 15;
+			this.dependencyPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.dependencyPanel.Location = new System.Drawing.Point(3, 160);
+			this.dependencyPanel.Name = "dependencyPanel";
+			this.dependencyPanel.Size = new System.Drawing.Size(370, 109);
+			this.dependencyPanel.TabIndex = 15;
 			// 
 			// dependencyListView
 			// 
@@ -810,7 +810,7 @@ namespace Example
 			// sidePanel
 			// 
 			this.sidePanel.Controls.AddRange(new System.Windows.Forms.Control[] {
-																					this.mnuRecent,
+																					this.metaGroupBox,
 																					this.itemGroupBox,
 																					this.leftPanel});
 			this.sidePanel.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -819,16 +819,16 @@ namespace Example
 			this.sidePanel.Size = new System.Drawing.Size(720, 483);
 			this.sidePanel.TabIndex = 4;
 			// 
-			// mnuRecent
+			// metaGroupBox
 			// 
-			this.mnuRecent.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.mnuRecent.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.mnuRecent.Location = new System.Drawing.Point(344, 272);
-			this.mnuRecent.Name = "mnuRecent";
-			this.mnuRecent.Size = new System.Drawing.Size(376, 211);
-			this.mnuRecent.TabIndex = 9;
-			this.mnuRecent.TabStop = false;
-			this.mnuRecent.Text = "Meta:";
+			this.metaGroupBox.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.metaGroupBox.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.metaGroupBox.Location = new System.Drawing.Point(344, 272);
+			this.metaGroupBox.Name = "metaGroupBox";
+			this.metaGroupBox.Size = new System.Drawing.Size(376, 211);
+			this.metaGroupBox.TabIndex = 9;
+			this.metaGroupBox.TabStop = false;
+			this.metaGroupBox.Text = "Meta:";
 			// 
 			// leftPanel
 			// 
@@ -997,10 +997,10 @@ namespace Example
 			this.lookupitemMenuItem.Text = "&Lookup Item";
 			this.lookupitemMenuItem.Click += new System.EventHandler(this.lookupitemMenuItem_Click);
 			// 
-			// menuItem3
+			// sep5MenuItem
 			// 
-			this.menuItem3.Index = 8;
-			this.menuItem3.Text = "-";
+			this.sep5MenuItem.Index = 8;
+			this.sep5MenuItem.Text = "-";
 			// 
 			// recursiveMenuItem
 			// 
@@ -1053,7 +1053,7 @@ namespace Example
 			this.Load += new System.EventHandler(this.MainForm_Load);
 			this.mapGroupBox.ResumeLayout(false);
 			this.itemGroupBox.ResumeLayout(false);
-			this.dependecyPanel.ResumeLayout(false);
+			this.dependencyPanel.ResumeLayout(false);
 			this.sizePanel.ResumeLayout(false);
 			this.identPanel.ResumeLayout(false);
 			this.metaPanel.ResumeLayout(false);
@@ -1101,14 +1101,14 @@ namespace Example
 			
 			// Only one plugin control is shown at a time. PluginType.Nothing leaves the panel
 			// empty.
-			mnuRecent.Controls.Clear();
+			metaGroupBox.Controls.Clear();
 			switch (type)
 			{
 				case PluginType.Plugin:
-					mnuRecent.Controls.Add(this.currentH2Plugin);
+					metaGroupBox.Controls.Add(this.currentH2Plugin);
 					break;
 				case PluginType.Bitmap:
-					mnuRecent.Controls.Add(this.currentH2Bitmap);
+					metaGroupBox.Controls.Add(this.currentH2Bitmap);
 					break;
 			}
 		}
@@ -1140,10 +1140,10 @@ namespace Example
 			this.Text = "Beltero C# GUI " + Version;
 
 			//whats the .map extention handled by
-			RegistryKey Q = Registry.ClassesRoot.OpenSubKey(".map");
+			RegistryKey key = Registry.ClassesRoot.OpenSubKey(".map");
 
-			if (Q!=null)
-				if ((string)(Q.GetValue("")) == "halo2mapfile")
+			if (key!=null)
+				if ((string)(key.GetValue("")) == "halo2mapfile")
 			{
 				filetypeMenuItem.Checked = true;
 			}
@@ -1386,9 +1386,9 @@ namespace Example
 						{
 							uint itemindex = uint.Parse(tag);
 							Beltero.MapIndexItem item = halo2map.Index.Item(itemindex);
-							ShowHex f = new ShowHex(item, halo2map, this);
-							f.Show();
-							f.Go();
+							ShowHex showhex = new ShowHex(item, halo2map, this);
+							showhex.Show();
+							showhex.Go();
 						}
 					}
 					else
@@ -1430,48 +1430,48 @@ namespace Example
 		/// <param name="item"></param>
 		private void ScanDependencies(Beltero.MapIndexItem item)
 		{
-			System.IO.BinaryReader f = new System.IO.BinaryReader(halo2map.stream);
-			f.BaseStream.Seek(item.MetaOffset - halo2map.SecondaryMagic, System.IO.SeekOrigin.Begin);
+			System.IO.BinaryReader br = new System.IO.BinaryReader(halo2map.stream);
+			br.BaseStream.Seek(item.MetaOffset - halo2map.SecondaryMagic, System.IO.SeekOrigin.Begin);
 			dependencyListView.Items.Clear();
-			string s = "";
-			string s2 = "";
+			string tag = "";
+			string nexttag = "";
 			uint ident = 0xffffffff;
 			// The scan covers exactly item.Size bytes, starting at the meta's file offset
 			// (MetaOffset minus SecondaryMagic).
-			long end = f.BaseStream.Position + item.Size;
+			long end = br.BaseStream.Position + item.Size;
 
 
 			//while there is still meta to read
-			while (f.BaseStream.Position < end)
+			while (br.BaseStream.Position < end)
 			{
 				try
 				{
 					//read a tag, ignore it if it's not a valid tag
-					s = Beltero.MapIndexTag.ReadTag(ref f);
+					tag = Beltero.MapIndexTag.ReadTag(ref br);
 					// Every four-byte word is tried as a tag. When two tags appear back to back,
 					// the second one is used with the ident that follows it.
-					if (Beltero.Map.IsTag(Reverse(s))) 
+					if (Beltero.Map.IsTag(Reverse(tag))) 
 					{
 						//...try and read another...
-						s2 = Beltero.MapIndexTag.ReadTag(ref f);
+						nexttag = Beltero.MapIndexTag.ReadTag(ref br);
 						//...if it's really another tag...
-						if (Beltero.Map.IsTag(Reverse(s2)))
+						if (Beltero.Map.IsTag(Reverse(nexttag)))
 						{
-							// ...set the tag to s2 instead of s
-							s = s2;
+							// ...use it instead of the first
+							tag = nexttag;
 						}
 						else
 						{
-							// ...go back to where s should be then.
-							f.BaseStream.Position -= 4;
+							// ...go back to where tag should be then.
+							br.BaseStream.Position -= 4;
 						}
 						//read the ident
-						ident = f.ReadUInt32();
+						ident = br.ReadUInt32();
 
-						System.Windows.Forms.ListViewItem lvitem= new System.Windows.Forms.ListViewItem(new string[]{Reverse(s), halo2map.Index.ItemByIdent(ident).Filename});
+						System.Windows.Forms.ListViewItem lvitem= new System.Windows.Forms.ListViewItem(new string[]{Reverse(tag), halo2map.Index.ItemByIdent(ident).Filename});
 						// Position minus 8 is where the tag starts (4 bytes of tag plus 4 of
 						// ident). SwapItem and gotoMenuItem parse this "offset ident" string.
-						lvitem.Tag = (f.BaseStream.Position - 8).ToString("X8") + " " + ident.ToString("X8");
+						lvitem.Tag = (br.BaseStream.Position - 8).ToString("X8") + " " + ident.ToString("X8");
 						dependencyListView.Items.Add(lvitem);
 					}
 				}
@@ -1571,8 +1571,7 @@ namespace Example
 			{
 				return;
 			}
-			int result = 0;
-			result = halo2map.Open(filename, false);
+			int result = halo2map.Open(filename, false);
 			// Open returns 0 to stop quietly, 1 for an opened map and 2 for a file that is not a
 			// map.
 			if (result == 0) 
@@ -1670,13 +1669,11 @@ namespace Example
 			// bytes at a time.
 			if (blockSize % 4 != 0)
 			{
-				Exception e = new Exception("Block size must be divisible by 4");
-				throw e;
+				throw new Exception("Block size must be divisible by 4");
 			}
-			System.IO.BinaryReader mapread = new System.IO.BinaryReader(map);
-			uint result = 0x00000000;
+			uint result = INIT_SUM;
 			// The header before 0x800, which holds the signature itself, is left out of the sum.
-			map.Seek(0x800,System.IO.SeekOrigin.Begin);
+			map.Seek(SIGN_START,System.IO.SeekOrigin.Begin);
 			byte[] buffer = new byte[blockSize];
 			int bytesRead;
 			while(map.Position != map.Length)
@@ -1695,7 +1692,7 @@ namespace Example
 				}
 				prog.signProgressBar.Value++;
 			}
-			map.Seek(0x2d0,System.IO.SeekOrigin.Begin);
+			map.Seek(SIG_POS,System.IO.SeekOrigin.Begin);
 			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(map);
 			bw.Write(result);
 			prog.Close();
@@ -1736,7 +1733,7 @@ namespace Example
 			this.ShowOnScreen();
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void counttagsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -1746,7 +1743,7 @@ namespace Example
 			{}
 		}
 
-		private void menuItem4_Click(object sender, System.EventArgs e)
+		private void sigMenuItem_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -1780,8 +1777,8 @@ namespace Example
 
 		private void ColorViewerClick(object sender, System.EventArgs e)
 		{
-			ShowColor SC = new ShowColor();
-			SC.Show();
+			ShowColor showcolor = new ShowColor();
+			showcolor.Show();
 			try
 			{
 				string tag = (string)extractButton.Tag;
@@ -1795,12 +1792,12 @@ namespace Example
 						case "ligh":
 							// The values come from the plugin currently loaded, so they belong to
 							// the item last passed to ShowMeta. The data must be boxed floats.
-							H2Plugin.TAG_STRUCT TempStruct = currentH2Plugin.Structs("Main");
+							H2Plugin.TAG_STRUCT mainStruct = currentH2Plugin.Structs("Main");
 							
-							float r = (float)  TempStruct.Value("Light Intensity Red").data;
-							float g = (float)  TempStruct.Value("Light Intensity Green").data;
-							float b = (float)  TempStruct.Value("Light Intensity Blue").data;
-							SC.Preview(r,g,b);
+							float r = (float)  mainStruct.Value("Light Intensity Red").data;
+							float g = (float)  mainStruct.Value("Light Intensity Green").data;
+							float b = (float)  mainStruct.Value("Light Intensity Blue").data;
+							showcolor.Preview(r,g,b);
 							break;
 						default:
 							break;
@@ -1998,35 +1995,35 @@ namespace Example
 			//first the extention
 
 			// open subkey .map , or create it if it doesn't exist
-			RegistryKey Q = Registry.ClassesRoot.OpenSubKey(".map",true);
-			if(Q==null)Q=Registry.ClassesRoot.CreateSubKey(".map");
+			RegistryKey key = Registry.ClassesRoot.OpenSubKey(".map",true);
+			if(key==null)key=Registry.ClassesRoot.CreateSubKey(".map");
 
 			// set the .map to halo2mapfile
-			if(enable)Q.SetValue("","halo2mapfile");
-			else Q.SetValue("","");
+			if(enable)key.SetValue("","halo2mapfile");
+			else key.SetValue("","");
 
 			//now the application
 
 			// open subkey 'halo2mapfile\shell\open\command' or create it if it doesn't exist
-			Q = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\shell\open\command",true);
-			if(Q==null)Q=Registry.ClassesRoot.CreateSubKey(@"halo2mapfile\shell\open\command");
+			key = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\shell\open\command",true);
+			if(key==null)key=Registry.ClassesRoot.CreateSubKey(@"halo2mapfile\shell\open\command");
 			// "%1" receives the clicked file's path, which MainForm_Load picks up from the command
 			// line.
-			Q.SetValue("","\"" + Application.ExecutablePath + "\" \"%1\"");
+			key.SetValue("","\"" + Application.ExecutablePath + "\" \"%1\"");
 
 			// open subkey 'halo2mapfile\shell\open'
-			Q = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\shell\open",true);
-			Q.SetValue("","O&pen with Beltero");
+			key = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\shell\open",true);
+			key.SetValue("","O&pen with Beltero");
 
 			// open subkey 'halo2mapfile\DefaultIcon' or create it if it doesn't exist
-			Q = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\DefaultIcon",true);
-			if(Q==null)Q=Registry.ClassesRoot.CreateSubKey(@"halo2mapfile\DefaultIcon");
+			key = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile\DefaultIcon",true);
+			if(key==null)key=Registry.ClassesRoot.CreateSubKey(@"halo2mapfile\DefaultIcon");
 			// ",0" selects the first icon in the executable.
-			Q.SetValue("","\"" + Application.ExecutablePath + "\",0");
+			key.SetValue("","\"" + Application.ExecutablePath + "\",0");
 
 			// set the file type name
-			Q = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile",true);
-			Q.SetValue("","Halo 2 Map File");
+			key = Registry.ClassesRoot.OpenSubKey(@"halo2mapfile",true);
+			key.SetValue("","Halo 2 Map File");
 		}
 
 		#endregion
@@ -2215,7 +2212,7 @@ namespace Example
 				else if (tag == "matg-mm")
 				{
 					ShowPlugin(PluginType.Nothing);
-					metaPlugins = new Beltero.PluginList(halo2map, item, mnuRecent, new Halo2.ActionEventHandler(PluginAction));
+					metaPlugins = new Beltero.PluginList(halo2map, item, metaGroupBox, new Halo2.ActionEventHandler(PluginAction));
 					metaPlugins.Add(new Halo2.Plugin());
 					if (metaPlugins[0].Loaded)
 					{
@@ -2261,15 +2258,13 @@ namespace Example
 			{
 				return;
 			}
-			Beltero.MapIndexItem item = default(Beltero.MapIndexItem);
-			uint itemindex = 0;
 			string tag = (string)extractButton.Tag;
 			if (tag == "nothing")
 			{
 				return;
 			}
-			itemindex = uint.Parse(tag);
-			item = halo2map.Index.Item(itemindex);
+			uint itemindex = uint.Parse(tag);
+			Beltero.MapIndexItem item = halo2map.Index.Item(itemindex);
 			item.Filename = filenameTextBox.Text;
 			// ReverseEndian undoes the swap that ShowMeta stored in valueTextBox.Tag.
 			item.MetaOffset = ReverseEndian((uint)valueTextBox.Tag);
@@ -2313,20 +2308,20 @@ namespace Example
 		{
 			this.openrecentMenuItem.MenuItems.Clear();
 
-			RegistryKey Q= Registry.CurrentUser.OpenSubKey(@"Software\Beltero\Recent");
-			if (Q==null) 
+			RegistryKey key= Registry.CurrentUser.OpenSubKey(@"Software\Beltero\Recent");
+			if (key==null) 
 			{
 				Registry.CurrentUser.CreateSubKey(@"Software\Beltero\Recent");
-				Q=Registry.CurrentUser.OpenSubKey(@"Software\Beltero\Recent");
+				key=Registry.CurrentUser.OpenSubKey(@"Software\Beltero\Recent");
 			}
-			this.openrecentMenuItem.Enabled = Q.ValueCount != 0;
+			this.openrecentMenuItem.Enabled = key.ValueCount != 0;
 			// Sorted by number, as not every registry gives the names in the order they were set.
-			string[] names = Q.GetValueNames();
+			string[] names = key.GetValueNames();
 			Array.Sort(names);
-			foreach(string Y in names) 
+			foreach(string name in names) 
 			{
 				openrecentMenuItem.MenuItems.Add(openrecentMenuItem.MenuItems.Count,
-					new System.Windows.Forms.MenuItem(Q.GetValue(Y).ToString(), new System.EventHandler(recentfile_Click),this.GetShortcut(Convert.ToInt32(Y))));
+					new System.Windows.Forms.MenuItem(key.GetValue(name).ToString(), new System.EventHandler(recentfile_Click),this.GetShortcut(Convert.ToInt32(name))));
 			}
 			return;
 		}
@@ -2364,7 +2359,7 @@ namespace Example
 		private void addRecentFile(string filename)
 		{
 			// The key is created by makeRecentMenu when the form loads.
-			RegistryKey Q = Registry.CurrentUser.OpenSubKey("Software\\Beltero\\Recent",true);
+			RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Beltero\\Recent",true);
 			string[] filenames = new string[5];
 			int foundPlace = 0;
 
@@ -2376,10 +2371,10 @@ namespace Example
 			{
 				try
 				{
-					filenames[i-1]=Q.GetValue(i.ToString()).ToString();
+					filenames[i-1]=key.GetValue(i.ToString()).ToString();
 
 				}catch{} //ignore the error 
-				Q.DeleteValue(i.ToString(),false);
+				key.DeleteValue(i.ToString(),false);
 				if (filenames[i-1] == filename)
 				{
 					//if the file already exists in the recent files, take note of where to 
@@ -2388,7 +2383,7 @@ namespace Example
 				}
 			}
 			//put the newest file in the first position
-			Q.SetValue("1",filename);
+			key.SetValue("1",filename);
 
 			//this will be used to calculate which position to put the old file name in
 			int realpos = 1;
@@ -2405,12 +2400,12 @@ namespace Example
 					// position 6 and is dropped.
 					if (realpos < 6)
 					{
-						Q.SetValue(realpos.ToString(),filenames[i]);
+						key.SetValue(realpos.ToString(),filenames[i]);
 					}
 				}
 			}
 			//save the registry
-			Q.Flush();
+			key.Flush();
 			
 			//the remake the menu
 			makeRecentMenu();
@@ -2545,12 +2540,12 @@ namespace Example
 			}
 			ListViewItem item = dependencyListView.SelectedItems[0];
 			
-			SwapForm s = new SwapForm(this);
-			s.Type = SwapType.Reflexive;
-			s.Show();
-			s.LoadTags(ref itemsTreeView, item.Text, item.SubItems[1].Text);
+			SwapForm swapform = new SwapForm(this);
+			swapform.Type = SwapType.Reflexive;
+			swapform.Show();
+			swapform.LoadTags(ref itemsTreeView, item.Text, item.SubItems[1].Text);
 			// The item being edited is the one currently shown, taken from extractButton.Tag.
-			s.itemindex = uint.Parse((string)extractButton.Tag);
+			swapform.itemindex = uint.Parse((string)extractButton.Tag);
 		}
 		#endregion
 		
@@ -2612,21 +2607,21 @@ namespace Example
 			else if (type == SwapType.Reflexive)
 			{	
 				System.Windows.Forms.ListViewItem reflexiveItem = dependencyListView.SelectedItems[0];
-  				uint mewIdent;
+  				uint newIdent;
 				// uint.MaxValue is written as the ident itself rather than looked up as an index.
 				if( newindex == uint.MaxValue)
 				{
-					mewIdent = newindex;
+					newIdent = newindex;
 				}
 				else
 				{
-					mewIdent = halo2map.Index.Item(newindex).Ident;
+					newIdent = halo2map.Index.Item(newindex).Ident;
 				}
 
 				//get the tag
-				string gfds = (string) reflexiveItem.Tag;
+				string dependencyTag = (string) reflexiveItem.Tag;
 				
-				string beforeident = gfds.Substring(0,gfds.IndexOf(" "));
+				string beforeident = dependencyTag.Substring(0,dependencyTag.IndexOf(" "));
 				long offset = long.Parse(beforeident, System.Globalization.NumberStyles.HexNumber);
 
 					System.IO.BinaryWriter bw = new System.IO.BinaryWriter(halo2map.stream);
@@ -2634,7 +2629,7 @@ namespace Example
 					bw.Write(Reverse(newtag).ToCharArray());
 					// Writes the tag and then the ident at the offset saved by ScanDependencies,
 					// matching the order they were read in.
-					bw.Write(mewIdent);
+					bw.Write(newIdent);
 		}
 			
 			ShowMeta(itemindex);
@@ -2647,8 +2642,8 @@ namespace Example
 		/// </summary>
 		private void lookupMenuItem_Click(object sender, System.EventArgs e)
 		{  
-			Lookup f = new Lookup(this);
-			f.Show();
+			Lookup lookup = new Lookup(this);
+			lookup.Show();
 		}
 
 		/// <summary>
