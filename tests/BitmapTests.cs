@@ -68,20 +68,20 @@ public class BitmapTests
 		Assert.Equal("0: 4x4 DXT1", list.Items[0]);
 		Assert.Equal("4: 4x4 format 3", list.Items[4]);
 		// DXT1, four colours: red, blue, then 2/3 red + 1/3 blue, 1/3 red + 2/3 blue.
-		Assert.Equal(unchecked((int)0xFFAA0055), view.b.GetPixel(2, 0).ToArgb());
-		Assert.Equal(unchecked((int)0xFF5500AA), view.b.GetPixel(3, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xFFAA0055), view.image.GetPixel(2, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xFF5500AA), view.image.GetPixel(3, 0).ToArgb());
 		// DXT3 keeps four colours although c0 < c1; its alpha is 4 bits.
 		list.SelectedIndex = 1;
-		Assert.Equal(unchecked((int)0xAAAA0055), view.b.GetPixel(0, 0).ToArgb());
-		Assert.Equal(0x550000FF, view.b.GetPixel(1, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xAAAA0055), view.image.GetPixel(0, 0).ToArgb());
+		Assert.Equal(0x550000FF, view.image.GetPixel(1, 0).ToArgb());
 		// DXT5 with a0 > a1: alpha index 2 is (6 a0 + a1) / 7.
 		list.SelectedIndex = 2;
-		Assert.Equal(unchecked((int)0xDAFF0000), view.b.GetPixel(0, 0).ToArgb());
-		Assert.Equal(unchecked((int)0xFFFF0000), view.b.GetPixel(1, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xDAFF0000), view.image.GetPixel(0, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xFFFF0000), view.image.GetPixel(1, 0).ToArgb());
 		list.SelectedIndex = 3;
-		Assert.Equal(0x44332211, view.b.GetPixel(0, 0).ToArgb());
+		Assert.Equal(0x44332211, view.image.GetPixel(0, 0).ToArgb());
 		list.SelectedIndex = 4;
-		Assert.Null(view.b);
+		Assert.Null(view.image);
 		Assert.Equal("Its format 3 is not shown.", Ui.Text(view, "reasonLabel"));
 		Ui.Close(main);
 	}
@@ -99,7 +99,7 @@ public class BitmapTests
 		MainForm main = Ui.Open(map.Write(dir, "test.map"));
 		Ui.Select(main, "ui\\logo");
 		// X8R8G8B8 is opaque whatever its fourth byte.
-		Assert.Equal(unchecked((int)0xFF332211), View(main).b.GetPixel(0, 0).ToArgb());
+		Assert.Equal(unchecked((int)0xFF332211), View(main).image.GetPixel(0, 0).ToArgb());
 		Ui.Close(main);
 	}
 
@@ -112,7 +112,7 @@ public class BitmapTests
 		AddBitm(map, "ui\\logo", new short[] { 11 }, new byte[][] { new byte[64] }, 0x80001000);
 		MainForm main = Ui.Open(map.Write(TestMap.Dir(), "test.map"));
 		Ui.Select(main, "ui\\logo");
-		Assert.Null(View(main).b);
+		Assert.Null(View(main).image);
 		Assert.Equal("Its data is in shared.map, which is not open.", Ui.Text(View(main), "reasonLabel"));
 		Ui.Close(main);
 	}

@@ -99,7 +99,7 @@ public class MainMenuTests
 		onAction.SetValue(panel, Delegate.Combine((Delegate)onAction.GetValue(panel), new Halo2.ActionEventHandler(Record)));
 		actions.Clear();
 		Ui.Files.Enqueue(xml);
-		Ui.Call(panel, "readMI_Click", null, null);
+		Ui.Call(panel, "loadMI_Click", null, null);
 		Assert.True(actions.Contains(Halo2.MetaAction.Edited));
 		Assert.Equal("Lockout", names.Items[1].ToString());
 		Assert.Equal("101", Ui.Text(panel, "valueTB"));
@@ -124,7 +124,7 @@ public class MainMenuTests
 		string xml = File.ReadAllText(Path.Combine(dir, "Lockout.xml"));
 		File.WriteAllText(Path.Combine(dir, "Lockout.xml"), xml.Replace("</map>", "<image>pic.dds</image></map>"), Encoding.Unicode);
 		Ui.Files.Enqueue(Path.Combine(dir, "Lockout.xml"));
-		Ui.Call(panel, "readMI_Click", null, null);
+		Ui.Call(panel, "loadMI_Click", null, null);
 		Assert.Equal("Map settings loaded from file.\nBitmap injected.", Ui.Messages[0]);
 		// An entry without a bitmap injects into none, not into the one shown before it.
 		((ListBox)Ui.Field(panel, "namesLB")).SelectedIndex = 1;
@@ -135,7 +135,7 @@ public class MainMenuTests
 		dds[dds.Length - 1] = 0x11;
 		File.WriteAllBytes(Path.Combine(dir, "pic.dds"), dds);
 		Ui.Files.Enqueue(Path.Combine(dir, "Midship.xml"));
-		Ui.Call(panel, "readMI_Click", null, null);
+		Ui.Call(panel, "loadMI_Click", null, null);
 		Assert.Equal("Map settings loaded from file.\nBitmap not found.", Ui.Messages[1]);
 		Ui.Close(main);
 		byte[] file = File.ReadAllBytes(path);

@@ -28,7 +28,7 @@ namespace BitmControl
 		/// <summary>
 		/// The preview of the bitmap last shown; null when it cannot be shown.
 		/// </summary>
-		public System.Drawing.Bitmap b;
+		public System.Drawing.Bitmap image;
 
 		/// <summary>
 		/// One BitmapEntry for each bitmap of the tag, in the list's order.
@@ -148,7 +148,7 @@ namespace BitmControl
 			long offset = br.ReadUInt32() - secmagic;
 			bitmaps.Clear();
 			bitmapsListBox.Items.Clear();
-			b = null;
+			image = null;
 			previewPictureBox.Image = null;
 			reasonLabel.Text = "";
 			for (int i = 0; i < count; i++)
@@ -204,22 +204,22 @@ namespace BitmControl
 		}
 
 		/// <summary>
-		/// Decodes the first level of the bitmap into b, or shows why it cannot.
+		/// Decodes the first level of the bitmap into image, or shows why it cannot.
 		/// </summary>
 		public void ShowPreview(int index)
 		{
 			BitmapEntry entry = (BitmapEntry)bitmaps[index];
 			reasonLabel.Text = entry.Reason;
-			b = null;
+			image = null;
 			if (entry.Reason == "")
 			{
 				int[] pixels = Decode(RawData(entry), entry.Width, entry.Height, entry.Format);
-				b = new Bitmap(entry.Width, entry.Height, PixelFormat.Format32bppArgb);
-				BitmapData bits = b.LockBits(new Rectangle(0, 0, entry.Width, entry.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+				image = new Bitmap(entry.Width, entry.Height, PixelFormat.Format32bppArgb);
+				BitmapData bits = image.LockBits(new Rectangle(0, 0, entry.Width, entry.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
 				Marshal.Copy(pixels, 0, bits.Scan0, pixels.Length);
-				b.UnlockBits(bits);
+				image.UnlockBits(bits);
 			}
-			previewPictureBox.Image = b;
+			previewPictureBox.Image = image;
 		}
 
 		/// <summary>
@@ -292,8 +292,8 @@ namespace BitmControl
 		{
 			int r = (c >> 11) & 31;
 			int g = (c >> 5) & 63;
-			int bl = c & 31;
-			return unchecked((int)0xFF000000) | (r << 3 | r >> 2) << 16 | (g << 2 | g >> 4) << 8 | (bl << 3 | bl >> 2);
+			int b = c & 31;
+			return unchecked((int)0xFF000000) | (r << 3 | r >> 2) << 16 | (g << 2 | g >> 4) << 8 | (b << 3 | b >> 2);
 		}
 
 		/// <summary>

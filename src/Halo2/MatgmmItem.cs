@@ -116,9 +116,9 @@ namespace Halo2
 			_value = int.Parse(nodes[0].InnerText);
 			bitmap.Ident = int.Parse(nodes[1].InnerText, System.Globalization.NumberStyles.HexNumber);
 			
-			for(int i = 0; i < 9; i++)
+			for(int i = 0; i < count; i++)
 				names[i] = nodes[2+i].InnerText;
-			for(int i = 0; i < 9; i++)
+			for(int i = 0; i < count; i++)
 				descriptions[i] = nodes[11+i].InnerText;
 
 			scenario = nodes[20].InnerText;
@@ -151,9 +151,9 @@ namespace Halo2
 			xml.WriteElementString("value", _value.ToString());
 			xml.WriteElementString("bitmap", bitmap.Ident.ToString("X8"));
 
-			for(int i = 0; i < 9; i++)
+			for(int i = 0; i < count; i++)
 				xml.WriteElementString("name", names[i]);
-			for(int i = 0; i < 9; i++)
+			for(int i = 0; i < count; i++)
 				xml.WriteElementString("description", descriptions[i]);
 
 			xml.WriteElementString("scenario", scenario);

@@ -623,7 +623,7 @@ namespace Halo2 {
 			// 
 			this.loadMI.Index = 1;
 			this.loadMI.Text = "&Load";
-			this.loadMI.Click += new System.EventHandler(this.readMI_Click);
+			this.loadMI.Click += new System.EventHandler(this.loadMI_Click);
 			// 
 			// xmlOFD
 			// 
@@ -741,11 +741,11 @@ namespace Halo2 {
 		}
 		private void ShowBitmap(MatgmmItem mapitem) {
 			if(mapitem.Bitmap.Valid) {
-				MapIndexItem ii=mapitem.Bitmap.GetItem(map);
+				MapIndexItem bitmapItem=mapitem.Bitmap.GetItem(map);
 				// The preview is read from the map's own stream at the index item's real offset.
-				bitm.Read(map.stream,(int)(ii.MetaOffset-map.SecondaryMagic),map.SecondaryMagic,ii.Filename,null,null,null);
+				bitm.Read(map.stream,(int)(bitmapItem.MetaOffset-map.SecondaryMagic),map.SecondaryMagic,bitmapItem.Filename,null,null,null);
 				bitm.ShowPreview(0);
-				preview.Image=bitm.b;
+				preview.Image=bitm.image;
 				preview.ContextMenu=bitmapCM;
 			} else {
 				preview.Image=null;
@@ -869,13 +869,13 @@ namespace Halo2 {
 			cb.Items.Add(new ComboItem(value,"Unknown ("+((uint)value).ToString("X8")+")"));
 			cb.SelectedIndex=cb.Items.Count-1;
 		}
-		private void readMI_Click(object sender, System.EventArgs e) {
+		private void loadMI_Click(object sender, System.EventArgs e) {
 			MatgmmItem item=(MatgmmItem)namesLB.SelectedItem;
 			if(item!=null) {
 				if(xmlOFD.ShowDialog()==DialogResult.OK) {
 					// The returned path names a DDS image to inject. An empty string means there
 					// is none.
-					string btimage=item.LoadFromXML(xmlOFD.FileName);
+					string imagefile=item.LoadFromXML(xmlOFD.FileName);
 					string message="Map settings loaded from file.";
 					int value=item.Value;
 					while(ValueExists(item,value)) value+=100;
@@ -887,11 +887,11 @@ namespace Halo2 {
 					OnAction(this,new ActionEventArgs(MetaAction.Edited));
 					// Without a bitmap of its own the entry has none to inject into; the one
 					// still held is the last entry's.
-					if (btimage!="" && !item.Bitmap.Valid) {
+					if (imagefile!="" && !item.Bitmap.Valid) {
 						message+="\nBitmap not found.";
-					} else if (btimage!="") {
+					} else if (imagefile!="") {
 						try {
-							FileStream fs=new FileStream(btimage,FileMode.Open,FileAccess.Read);
+							FileStream fs=new FileStream(imagefile,FileMode.Open,FileAccess.Read);
 							BinaryReader br=new BinaryReader(fs);
 							message+="\n"+bitm.InjectDDS(br,0);
 							ShowBitmap(item);
