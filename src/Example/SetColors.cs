@@ -335,16 +335,15 @@ namespace Example
 
 		private void changeColor_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			LinkLabel tempRef=(LinkLabel) sender;
+			LinkLabel label=(LinkLabel) sender;
 			// Cancelling the picker leaves both the label and the parent unchanged.
 			if(colorDialog.ShowDialog()==DialogResult.OK)
 			{
-				tempRef.LinkColor = colorDialog.Color;
-				string text = tempRef.Text;
+				label.LinkColor = colorDialog.Color;
 				// The switch keys on the label's visible Text, so renaming a label in the designer
 				// leaves the chosen colour on the label but never stores it in the parent form,
 				// because there is no default case.
-				switch(text)
+				switch(label.Text)
 				{
 					case "Guessed Reflexive Count":
 						parentForm.guessedReflexiveCountClr = colorDialog.Color;
@@ -437,40 +436,24 @@ namespace Example
 			{
 				rk=Registry.CurrentUser.CreateSubKey(@"Software\Beltero\Colors");
 			}
-			Color c1,c2,c3,c4,s1,s2,s3,s4,s5,s6,s7,s8,s9,s10,s11;
-			c1=parentForm.guessedReflexiveCountClr;
-			c2=parentForm.guessedReflexiveOffsetClr;
-			c3=parentForm.reflexiveCountClr;
-			c4=parentForm.reflexiveOffsetClr;
-			s1=parentForm.int16Clr;
-			s2=parentForm.int32Clr;
-			s3=parentForm.identClr;
-			s4=parentForm.guessedIdentClr;
-			s7=parentForm.guessedOffsetClr;
-			s5=parentForm.guessedPureOffsetClr;
-			s8=parentForm.offsetClr;
-			s6=parentForm.pureOffsetClr;
-			s9=parentForm.guessedTagClr;
-			s10=parentForm.tagClr;
-			s11=parentForm.errorClr;
 			// ToArgb packs alpha, red, green and blue into one int. Opaque red (255, 255, 0, 0)
 			// becomes 0xFFFF0000, which is -65536, and Color.FromArgb in ReadColors turns it back
 			// into the same colour. These value names must match the ones ReadColors looks up.
-			rk.SetValue("guessedReflexiveCount",c1.ToArgb());
-			rk.SetValue("guessedReflexiveOffset",c2.ToArgb());
-			rk.SetValue("reflexiveCount",c3.ToArgb());
-			rk.SetValue("reflexiveOffset",c4.ToArgb());
-			rk.SetValue("int16",s1.ToArgb());
-			rk.SetValue("int32",s2.ToArgb());
-			rk.SetValue("ident",s3.ToArgb());
-			rk.SetValue("guessedIdent",s4.ToArgb());
-			rk.SetValue("guessedOffset",s7.ToArgb());
-			rk.SetValue("offset",s8.ToArgb());
-			rk.SetValue("guessedPureOffset",s5.ToArgb());
-			rk.SetValue("pureOffset",s6.ToArgb());
-			rk.SetValue("guessedTag",s9.ToArgb());
-			rk.SetValue("tag",s10.ToArgb());
-			rk.SetValue("error",s11.ToArgb());
+			rk.SetValue("guessedReflexiveCount",parentForm.guessedReflexiveCountClr.ToArgb());
+			rk.SetValue("guessedReflexiveOffset",parentForm.guessedReflexiveOffsetClr.ToArgb());
+			rk.SetValue("reflexiveCount",parentForm.reflexiveCountClr.ToArgb());
+			rk.SetValue("reflexiveOffset",parentForm.reflexiveOffsetClr.ToArgb());
+			rk.SetValue("int16",parentForm.int16Clr.ToArgb());
+			rk.SetValue("int32",parentForm.int32Clr.ToArgb());
+			rk.SetValue("ident",parentForm.identClr.ToArgb());
+			rk.SetValue("guessedIdent",parentForm.guessedIdentClr.ToArgb());
+			rk.SetValue("guessedOffset",parentForm.guessedOffsetClr.ToArgb());
+			rk.SetValue("offset",parentForm.offsetClr.ToArgb());
+			rk.SetValue("guessedPureOffset",parentForm.guessedPureOffsetClr.ToArgb());
+			rk.SetValue("pureOffset",parentForm.pureOffsetClr.ToArgb());
+			rk.SetValue("guessedTag",parentForm.guessedTagClr.ToArgb());
+			rk.SetValue("tag",parentForm.tagClr.ToArgb());
+			rk.SetValue("error",parentForm.errorClr.ToArgb());
 			rk.Close();
 		}
 	}

@@ -171,7 +171,7 @@ namespace Example
 			this.decimalRadioButton.TabIndex = 2;
 			this.decimalRadioButton.Text = "&Decimal";
 			this.decimalRadioButton.Click += new System.EventHandler(this.TypeChanged);
-			this.decimalRadioButton.CheckedChanged += new System.EventHandler(this.numberRadioButton_CheckedChanged);
+			this.decimalRadioButton.CheckedChanged += new System.EventHandler(this.decimalRadioButton_CheckedChanged);
 			// 
 			// hexRadioButton
 			// 
@@ -245,9 +245,9 @@ namespace Example
 				{
 					// Fractions of 255, e.g. 128 gives about 0.502, printed in full so that Preview
 					// parses back the same component.
-					this.redTextBox.Text   = ((float)red/(float)255).ToString("R");
-					this.greenTextBox.Text = ((float)green/(float)255).ToString("R");
-					this.blueTextBox.Text =  ((float)blue/(float)255).ToString("R");
+					this.redTextBox.Text   = ((float)red/255).ToString("R");
+					this.greenTextBox.Text = ((float)green/255).ToString("R");
+					this.blueTextBox.Text =  ((float)blue/255).ToString("R");
 				}
 				else if(this.hexRadioButton.Checked)
 				{
@@ -357,7 +357,7 @@ namespace Example
 			else
 				this.lastSelected = "float";
 		}
-		private void numberRadioButton_CheckedChanged(object sender, System.EventArgs e)
+		private void decimalRadioButton_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if(this.decimalRadioButton.Checked)
 			{
@@ -391,11 +391,9 @@ namespace Example
 							case "float":
 								return number;
 							case "hex":
-								int h = (int)(float.Parse(number)*255);
-								return h.ToString("X2");
+								return ((int)(float.Parse(number)*255)).ToString("X2");
 							case "number":
-								int i = (int)(float.Parse(number)*255);
-								return i.ToString();
+								return ((int)(float.Parse(number)*255)).ToString();
 
 						}
 						break;
@@ -404,8 +402,7 @@ namespace Example
 						{
 							case "float":
 								// Convert.ToInt32 with base 16 accepts an optional "0x" prefix.
-								int h = Convert.ToInt32(number,16);
-								return((float)h/(float)255).ToString();
+								return((float)Convert.ToInt32(number,16)/255).ToString();
 							case "hex":
 								return number;
 							case "number":
@@ -416,8 +413,7 @@ namespace Example
 						switch(to)
 						{
 							case "float":
-								int h = Convert.ToInt32(number);
-								return((float)h/(float)255).ToString();
+								return((float)Convert.ToInt32(number)/255).ToString();
 							case "hex":
 								return Convert.ToUInt32(number).ToString("X2");
 							case "number":
