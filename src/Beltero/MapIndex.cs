@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using xmlff = System.Xml;
+using System.Xml;
 
 namespace Beltero
 {
@@ -46,7 +46,7 @@ namespace Beltero
 
                 // Names are read first, one null-terminated string per item; the i-th name belongs
                 // to the i-th item.
-                fs.Seek((long)stringoffset, SeekOrigin.Begin);
+                fs.Seek(stringoffset, SeekOrigin.Begin);
                 MapIndexString[] indexstrings = new MapIndexString[itemcount];
                 for (uint i = 0; i < itemcount; ++i)
                 {

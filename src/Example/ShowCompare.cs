@@ -204,7 +204,7 @@ namespace Example
 			{
 				for (int loop = 0; loop < count; loop++)
 				{
-					nodes[loop] = (TreeNode)target.Nodes[0].Nodes[loop];
+					nodes[loop] = target.Nodes[0].Nodes[loop];
 				}
 				// Nodes are detached before being re-added, since a node belongs to only one
 				// collection. With Sorted set, they come back ordered by Text.
@@ -216,17 +216,17 @@ namespace Example
 			{
 				// Sorted is turned off first so the re-added nodes keep index order.
 				target.Sorted = false;
-				int[] nint = new int[count];
+				int[] numbers = new int[count];
 				for (int loop = 0; loop < count; loop++)
 				{
 					// Tags are one leading character followed by a decimal number, e.g. "i42"
 					// gives 42. Any other form throws.
-					nint[loop] = Convert.ToInt32(((string)target.Nodes[0].Nodes[loop].Tag).Substring(1),10);
-					nodes[loop] = (TreeNode)target.Nodes[0].Nodes[loop];
+					numbers[loop] = Convert.ToInt32(((string)target.Nodes[0].Nodes[loop].Tag).Substring(1),10);
+					nodes[loop] = target.Nodes[0].Nodes[loop];
 				}
 
 				// Sorts the nodes in step with their parsed numbers.
-				Array.Sort(nint, nodes);
+				Array.Sort(numbers, nodes);
 				target.Nodes[0].Nodes.Clear();
 				target.Nodes[0].Nodes.AddRange((TreeNode[])nodes.Clone());
 
