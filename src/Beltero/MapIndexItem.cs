@@ -64,8 +64,8 @@ namespace Beltero
 
 		public bool SaveMeta(FileStream stream,	 string metafile, uint secmagic, uint beginmeta)
 		{
-			// fault check
-			bool fault = false;
+			// true once the meta file is written
+			bool saved = false;
 
 			// save the metafile
 			try
@@ -82,13 +82,13 @@ namespace Beltero
 				metastream.Close();
 				// Set only after the meta file is written. The XML note is then attempted, and if
 				// it fails the result stays true.
-				fault = true;
+				saved = true;
 			}
 			catch
 			{
 			}
 
-			if (fault)
+			if (saved)
 			{
 				try
 				{
@@ -108,7 +108,7 @@ namespace Beltero
 				{
 				}
 			}
-			return fault;
+			return saved;
 		}
 
 		/// <summary>
@@ -117,10 +117,10 @@ namespace Beltero
 		/// </summary>
 		public bool InjectMeta(FileStream map, FileStream meta, uint secmagic)
 		{
-			bool fault = false;
+			bool injected = false;
 			if(meta.Length > Size)
 			{
-				return fault;
+				return injected;
 			}
 			try
 			{
@@ -135,12 +135,12 @@ namespace Beltero
 					write = new byte[Size - meta.Length];
 					map.Write(write, 0, write.Length);
 				}
-				fault = true;
+				injected = true;
 			}
 			catch
 			{
 			}
-			return fault;
+			return injected;
 		}
 
 		/// <summary>
