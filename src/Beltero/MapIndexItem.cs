@@ -117,11 +117,11 @@ namespace Beltero
 		/// </summary>
 		public bool InjectMeta(FileStream map, FileStream meta, uint secmagic)
 		{
-			bool injected = false;
 			if(meta.Length > Size)
 			{
-				return injected;
+				return false;
 			}
+			bool injected = false;
 			try
 			{
 				map.Seek(this.metaoffset - secmagic, SeekOrigin.Begin);
